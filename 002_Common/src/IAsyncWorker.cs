@@ -1,0 +1,7 @@
+namespace GALRINOR.Common
+{
+	public interface IAsyncWorker
+	{
+		void WorkerProc();
+	}
+}

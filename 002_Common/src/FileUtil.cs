@@ -222,7 +222,7 @@ namespace GALRINOR.Common
 		{
 			string pathName = Assembly.GetExecutingAssembly().CodeBase;
 			if (pathName.StartsWith("file:///"))
-				pathName = pathName.Substring(8);
+				pathName = new Uri(pathName).LocalPath;
 			return Path.GetDirectoryName(pathName);
 		}
 
@@ -249,7 +249,7 @@ namespace GALRINOR.Common
 				exePathName = entryAssembly.CodeBase;
 
 			if (exePathName.StartsWith("file:///"))
-				exePathName = exePathName.Substring(8);
+				exePathName = new Uri(exePathName).LocalPath;
 
 			return exePathName;
 		}

@@ -19,7 +19,7 @@ namespace GALRINOR.Common
 
 			if (!string.IsNullOrEmpty(logDirectory))
 			{
-				logDirectory += "\\";
+				logDirectory += System.IO.Path.DirectorySeparatorChar;
 			}
 
 			string configContent = configContentTemplate.Replace("__$LOG_DIRECTORY__", logDirectory);

@@ -168,8 +168,8 @@ namespace EvnoZo
 			{
 				lblQuestion.Text = string.Format("{0} x {1} = ", currEx.a, currEx.b);
 
-				numberLineA.Value = currEx.a;
-				numberLineB.Value = currEx.b;
+				numberLineA.Value = (uint)currEx.a;
+				numberLineB.Value = (uint)currEx.b;
 
 				txtAns.Text = "";
 				lblMessage.Text = "";
@@ -261,7 +261,7 @@ namespace EvnoZo
 			_avakeTimer.Stop();
 
 			LicenseStatus lic = LicenseFileManager.CheckLicense();
-			if (lic != LicenseStatus.LF_OK)
+			if (lic != LicenseStatus.Ok)
 			{
 				if (inLicDialog)
 					return;

@@ -229,7 +229,7 @@ namespace GALRINOR.Common.Db
 				{
 					while (dr.Read()) { 
 						// at least 1 id exists
-						int primaryKey = (int)dr["Id"];
+						int primaryKey = Convert.ToInt32(dr["Id"]);
 						string oldId = (string)dr[dbIdColName];
 						if (existingIds.ContainsKey(oldId))
 						{

@@ -12,7 +12,7 @@ namespace GALRINOR.Common.Licensing
 	{
 	public class LicenseFileManager
 		{
-		const string _DT_FORMAT = "yyMMdd hhmmss";
+		const string _DT_FORMAT = "yyMMdd HHmmss";
 		const string _TAG_EVAL = "eval";
 		static string _licenceFileName;
 

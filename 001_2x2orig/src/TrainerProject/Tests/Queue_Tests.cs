@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using GALRINOR.Common.MessageQueues;
+using GALRINOR.Common.Security;
+
+namespace EvnoZo.Tests
+{
+    class FileDirectoryQueueTests
+    {
+        public void Run()
+        {
+            string dir = TestUtil.NewTempDir();
+            List<string> received = new List<string>();
+            FileDirectoryQueue q = new FileDirectoryQueue("test", delegate(string fileName, string text)
+            {
+                if (text == "bad")
+                    throw new Exception("bad input");
+                lock (received)
+                    received.Add(text);
+                return true;
+            });
+            q.InputDirectory = dir;
+            q.SleepTime = 100;
+            q.DataProtector = new DPAPIProtector(Encoding.ASCII.GetBytes("salt"), DataProtectionScope.LocalMachine);
+            q.Start();
+            try
+            {
+                q.Enqueue("7x8=56");
+                q.Enqueue("bad");
+                for (int i = 0; i < 100 && Directory.GetFiles(dir).Length > 0; i++)
+                    Thread.Sleep(100);
+            }
+            finally
+            {
+                q.Shutdown();
+            }
+
+            TestUtil.AreEqual("7x8=56", string.Join(",", received.ToArray()), "processed text");
+            TestUtil.AreEqual(0, Directory.GetFiles(dir).Length, "files left in the input directory");
+            TestUtil.AreEqual(1, Directory.GetFiles(Path.Combine(dir, "Bad")).Length, "files moved to Bad");
+        }
+    }
+
+    class SingleFileQueueTests
+    {
+        static string Ids(SingleFileQueue<int, string> q)
+        {
+            List<string> items = new List<string>();
+            return string.Join(",", Array.ConvertAll(q.GetAll(items), id => id.ToString())) + ":" + string.Join(",", items.ToArray());
+        }
+
+        static SingleFileQueue<int, string> Reload(string file)
+        {
+            SingleFileQueue<int, string> q = new SingleFileQueue<int, string>(file);
+            q.Load();
+            return q;
+        }
+
+        public void Run()
+        {
+            string file = Path.Combine(TestUtil.NewTempDir(), "queue.dat");
+            SingleFileQueue<int, string> q = Reload(file);
+            for (int i = 0; i < 5; i++)
+                q.Push(i, "item" + i);
+            TestUtil.Check(q.Remove(1) && !q.Remove(1), "an item is removed once");
+
+            q = Reload(file);
+            TestUtil.AreEqual("0,2,3,4:item0,item2,item3,item4", Ids(q), "items after reload");
+
+            q.Remove(3);
+            q.Compact();
+            q = Reload(file);
+            TestUtil.AreEqual("0,2,4:item0,item2,item4", Ids(q), "items after compact and reload");
+
+            int id = -1;
+            string item = null;
+            TestUtil.Check(q.Pop(ref id, ref item) && id == 0 && item == "item0", "pop takes the first item");
+            TestUtil.AreEqual("2,4:item2,item4", Ids(Reload(file)), "items after pop and reload");
+        }
+    }
+}

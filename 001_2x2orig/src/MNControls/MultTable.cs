@@ -10,12 +10,11 @@ namespace MNControls
     {
         public enum TableMode
         {
-            Products,
             Statistics
         }
 
         private int _cellSize = 40;
-        private TableMode _mode = TableMode.Products;
+        private TableMode _mode = TableMode.Statistics;
         private string[,] _stats = new string[10, 10];
 
         public MultTable()
@@ -68,10 +67,8 @@ namespace MNControls
                         text = (row == 0 && col == 0) ? "x" : (row + col).ToString();
                         e.Graphics.FillRectangle(Brushes.LightSeaGreen, rc);
                     }
-                    else if (_mode == TableMode.Statistics)
-                        text = _stats[row - 1, col - 1];
                     else
-                        text = (row * col).ToString();
+                        text = _stats[row - 1, col - 1];
 
                     e.Graphics.DrawRectangle(Pens.Gray, rc);
                     if (text != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
 using System.IO;
 using System.Xml;
 using GALRINOR.Common;
@@ -13,12 +14,13 @@ namespace EvnoZo.Tests
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml("<Settings><Name>Lesson of {$Who}</Name><Count>12</Count><Bad>x12</Bad><On>yes</On>"
-                + "<Node><Inner>5</Inner></Node><Item><V>1</V></Item><Item><V>2</V></Item></Settings>");
+                + "<Node><Inner>5</Inner></Node><Item><V>1</V></Item><Item><V>2</V></Item><Pw>pa{$ss</Pw></Settings>");
             Hashtable values = new Hashtable();
             values["Who"] = "Ann";
             Parameters p = new Parameters(new XmlParametersSource(doc.DocumentElement), new StrUtil.HashtableTokenEvaluator(values));
 
             TestUtil.AreEqual("Lesson of Ann", p.GetStr("Name"), "token expansion");
+            TestUtil.AreEqual("pa{$ss", p.GetStr("Pw"), "an unclosed token kept as text");
             TestUtil.AreEqual(12, p.GetInt("Count"), "int value");
             TestUtil.AreEqual(7, p.GetInt("Missing", 7), "int default");
             TestUtil.AreEqual("none", p.GetStr("Missing", "none"), "string default");
@@ -46,10 +48,37 @@ namespace EvnoZo.Tests
             TestUtil.AreEqual(3, new Parameters(new HashtableParametersSource(root)).GetNode("Sub").GetInt("X"), "hashtable node");
         }
 
+        // TestRunner.Main prints the global command-line settings when it is started with arguments
+        public static int PrintCommandLineSettings()
+        {
+            Parameters p = Parameters.CommandLineSettings;
+            ArrayList names = p.GetValueNames();
+            names.Sort();
+            Console.Write("{0} {1} {2}", p.GetStr("Mode", "-"), p.GetInt("Count", -1), string.Join(",", (string[])names.ToArray(typeof(string))));
+            return 0;
+        }
+
+        void TestGlobalCommandLineSettings()
+        {
+            string exe = typeof(ParametersTests).Assembly.Location;
+            string host = Process.GetCurrentProcess().MainModule.FileName;
+            bool hosted = !string.Equals(host, exe, StringComparison.OrdinalIgnoreCase);
+            ProcessStartInfo psi = new ProcessStartInfo(hosted ? host : exe, (hosted ? "\"" + exe + "\" " : "") + "/Mode fast /Count 3");
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            using (Process process = Process.Start(psi))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                TestUtil.AreEqual("fast 3 COUNT,MODE", output, "settings from the program's own command line");
+            }
+        }
+
         public void Run()
         {
             TestXmlSource();
             TestCommandLineAndHashtableSources();
+            TestGlobalCommandLineSettings();
         }
     }
 

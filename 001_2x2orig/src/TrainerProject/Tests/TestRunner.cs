@@ -14,8 +14,11 @@ namespace EvnoZo.Tests
     static class TestRunner
     {
         [STAThread]
-        static int Main()
+        static int Main(string[] args)
         {
+            if (args.Length > 0)
+                return ParametersTests.PrintCommandLineSettings();
+
             // every run starts behind the licence check: a fresh 7-day evaluation
             TestUtil.FreshEvaluation();
 

@@ -396,7 +396,7 @@ namespace GALRINOR.Common
 					return (new Parameters(new EmptyNodeParametersSource()));
 				}
 			}
-            private static int commandLineFirstArgIndex = 0;
+            private static int commandLineFirstArgIndex = 1;
             public static int CommandLineFirstArgIndex
             {
                 set { commandLineFirstArgIndex = value; }

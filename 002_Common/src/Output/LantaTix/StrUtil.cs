@@ -264,8 +264,8 @@ namespace GALRINOR.Common
                int endDelimIndex = IndexOf(src, rightDelim, tokenStart, escapeChar);
                if (endDelimIndex < 0)
                {
-                   currentIndex = tokenStart;
-                    continue;
+                   sb.Append(src, currentIndex, src.Length - currentIndex);
+                    break;
                }
 
 

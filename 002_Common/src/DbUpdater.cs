@@ -121,9 +121,9 @@ namespace GALRINOR.Common.Db
 			}
 
 			XmlElement dirListElem = XmlUtil.GetChild(root, "InputDirectories");
-			string baseDir = XmlUtil.GetAttribute(dirListElem, "base", "");
 			if(dirListElem != null)
 			{
+				string baseDir = XmlUtil.GetAttribute(dirListElem, "base", "");
 				ArrayList subDir = XmlUtil.GetChildren(dirListElem, "InputDirectory");
 				foreach(XmlElement dir in subDir)
 				{

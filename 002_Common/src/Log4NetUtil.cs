@@ -25,7 +25,7 @@ namespace GALRINOR.Common
 			string configContent = configContentTemplate.Replace("__$LOG_DIRECTORY__", logDirectory);
 			configContent = configContent.Replace("__$COMPONENT_NAME__", componentName);
 
-			byte[] configBytes = Encoding.ASCII.GetBytes(configContent);
+			byte[] configBytes = Encoding.UTF8.GetBytes(configContent);
 			log4net.Config.XmlConfigurator.Configure(new System.IO.MemoryStream(configBytes));
 			
 			log4net.ILog logger = log4net.LogManager.GetLogger("Startup");

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GALRINOR.Common;
 using GALRINOR.Common.Db;
@@ -54,6 +55,12 @@ namespace EvnoZo.Tests
             string configFile = Path.Combine(dir, "config.xml");
             File.WriteAllText(configFile, config);
 
+            string noDirsFile = Path.Combine(dir, "nodirs.xml");
+            File.WriteAllText(noDirsFile, Regex.Replace(config, "<InputDirectories.*</InputDirectories>", "", RegexOptions.Singleline));
+            DbUpdater noDirs = new DbUpdater();
+            noDirs.Initialize(noDirsFile);
+            TestUtil.AreEqual(0, noDirs.InputDirectories.Count, "input directories of a config without them");
+
             DbUpdater updater = new DbUpdater();
             updater.Initialize(configFile);
             using (DbConnection conn = updater.DbLayer.ConnectToDb())
@@ -85,7 +92,7 @@ namespace EvnoZo.Tests
     {
         public void Run()
         {
-            string dir = TestUtil.NewTempDir();
+            string dir = Path.Combine(TestUtil.NewTempDir(), "j\u00f6urnal");
             Log4NetUtil.InitLog4Net("Log4NetUtilTest", dir);
             log4net.LogManager.GetLogger(typeof(Log4NetUtilTests)).Info("hello from the test");
 

@@ -11,7 +11,15 @@ namespace EvnoZo.Tests
 {
     class FileDirectoryQueueTests
     {
-        public void Run()
+        static void ShutdownWithin(FileDirectoryQueue q, int ms)
+        {
+            Thread t = new Thread(q.Shutdown);
+            t.IsBackground = true;
+            t.Start();
+            TestUtil.Check(t.Join(ms), "Shutdown returns");
+        }
+
+        void TestProtectedSingleWorker()
         {
             string dir = TestUtil.NewTempDir();
             List<string> received = new List<string>();
@@ -42,6 +50,73 @@ namespace EvnoZo.Tests
             TestUtil.AreEqual("7x8=56", string.Join(",", received.ToArray()), "processed text");
             TestUtil.AreEqual(0, Directory.GetFiles(dir).Length, "files left in the input directory");
             TestUtil.AreEqual(1, Directory.GetFiles(Path.Combine(dir, "Bad")).Length, "files moved to Bad");
+        }
+
+        // each file is handed over once, though a worker rescans while the other still handles its file
+        void TestTwoWorkers()
+        {
+            string dir = TestUtil.NewTempDir();
+            Dictionary<string, int> handed = new Dictionary<string, int>();
+            FileDirectoryQueue q = new FileDirectoryQueue("test2", delegate(string fileName, string text)
+            {
+                lock (handed)
+                    handed[text] = handed.ContainsKey(text) ? handed[text] + 1 : 1;
+                Thread.Sleep(50);
+                if (text == "bad")
+                    throw new Exception("bad input");
+                return true;
+            });
+            q.InputDirectory = dir;
+            q.SleepTime = 20;
+            q.NumberOfThreads = 2;
+            q.Start();
+            for (int i = 0; i < 20; i++)
+                q.Enqueue("m" + i);
+            q.Enqueue("bad");
+            for (int i = 0; i < 100 && Directory.GetFiles(dir).Length > 0; i++)
+                Thread.Sleep(100);
+            Thread.Sleep(300);
+            ShutdownWithin(q, 10000);
+
+            TestUtil.AreEqual(21, handed.Count, "messages handed over");
+            foreach (KeyValuePair<string, int> pair in handed)
+                TestUtil.AreEqual(1, pair.Value, "times " + pair.Key + " was handed over");
+            TestUtil.AreEqual(1, Directory.GetFiles(Path.Combine(dir, "Bad")).Length, "files moved to Bad");
+        }
+
+        // a listed file that is removed before it is loaded is passed over
+        void TestVanishedFile()
+        {
+            string dir = TestUtil.NewTempDir();
+            FileDirectoryQueue q = new FileDirectoryQueue("test3", null);
+            q.InputDirectory = dir;
+            string[] names = { "a", "b", "c" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                string file = Path.Combine(dir, names[i]);
+                File.WriteAllText(file, names[i]);
+                File.SetLastWriteTime(file, DateTime.Now.AddMinutes(i - 10));
+            }
+
+            FileInfo fileInfo;
+            string text;
+            TestUtil.Check(q.WaitAndLoadNextFile(out fileInfo, out text) && text == "a", "the oldest file first");
+            q.EndRequestProcessing(fileInfo);
+            File.Delete(Path.Combine(dir, "b"));
+
+            string next = null;
+            Thread t = new Thread(delegate() { if (q.WaitAndLoadNextFile(out fileInfo, out text)) next = text; });
+            t.IsBackground = true;
+            t.Start();
+            TestUtil.Check(t.Join(5000), "a vanished file is not retried forever");
+            TestUtil.AreEqual("c", next, "the file after the vanished one");
+        }
+
+        public void Run()
+        {
+            TestProtectedSingleWorker();
+            TestTwoWorkers();
+            TestVanishedFile();
         }
     }
 

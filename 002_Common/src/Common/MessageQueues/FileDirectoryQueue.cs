@@ -49,6 +49,7 @@ namespace GALRINOR.Common.MessageQueues
 		private List<Thread> lstThreads = new List<Thread>();
 
 		private List<FileInfo> lstFileInfos = new List<FileInfo>();
+		private List<string> lstInProcess = new List<string>();
         private object oSyncFileInfos = new object();
 
 		private static long lFileNameSeq = DateTime.Now.Ticks;
@@ -506,7 +507,9 @@ namespace GALRINOR.Common.MessageQueues
 
             foreach (FileInfo fileInfo in fileInfos)
             {
-                lstFileInfos.Add(fileInfo);
+                lock (lstInProcess)
+                    if (!lstInProcess.Contains(fileInfo.FullName))
+                        lstFileInfos.Add(fileInfo);
             }
 		}
 
@@ -567,7 +570,11 @@ namespace GALRINOR.Common.MessageQueues
 
 				FileInfo result = lstFileInfos[0];
                 if (remove)
+                {
 				    lstFileInfos.RemoveAt(0);
+                    lock (lstInProcess)
+                        lstInProcess.Add(result.FullName);
+                }
 				
 				return result;
 			}
@@ -587,7 +594,9 @@ namespace GALRINOR.Common.MessageQueues
                 if (!File.Exists(pathName))
 				{
 					logger.WarnFormat("File {0} doesn't exist", fileInfo.Name);
-					continue;
+					lock (lstInProcess)
+						lstInProcess.Remove(fileInfo.FullName);
+					return WaitAndLoadNextFile(out fileInfo, out fileText);
 				}
 
 				if (evtShutdown.WaitOne(500, false))
@@ -647,6 +656,12 @@ namespace GALRINOR.Common.MessageQueues
 			{
 				// exception while retrieving from file. General error processing
 				EndRequestProcessing(fileInfo, ex);
+			}
+			finally
+			{
+				if (fileInfo != null)
+					lock (lstInProcess)
+						lstInProcess.Remove(fileInfo.FullName);
 			}
 			return true;
 		}

@@ -11,14 +11,6 @@ namespace EvnoZo.Tests
 {
     class FileDirectoryQueueTests
     {
-        static void ShutdownWithin(FileDirectoryQueue q, int ms)
-        {
-            Thread t = new Thread(q.Shutdown);
-            t.IsBackground = true;
-            t.Start();
-            TestUtil.Check(t.Join(ms), "Shutdown returns");
-        }
-
         void TestProtectedSingleWorker()
         {
             string dir = TestUtil.NewTempDir();
@@ -76,7 +68,10 @@ namespace EvnoZo.Tests
             for (int i = 0; i < 100 && Directory.GetFiles(dir).Length > 0; i++)
                 Thread.Sleep(100);
             Thread.Sleep(300);
-            ShutdownWithin(q, 10000);
+            Thread shutdown = new Thread(q.Shutdown);
+            shutdown.IsBackground = true;
+            shutdown.Start();
+            TestUtil.Check(shutdown.Join(10000), "Shutdown returns");
 
             TestUtil.AreEqual(21, handed.Count, "messages handed over");
             foreach (KeyValuePair<string, int> pair in handed)

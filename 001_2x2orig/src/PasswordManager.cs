@@ -69,7 +69,7 @@ namespace EvnoZo
 
         public static void Logoff()
         {
-            dtSessionEnd = DateTime.Now;
+            dtSessionEnd = DateTime.MinValue;
         }
     }
 }

@@ -75,6 +75,7 @@ namespace MNControls
                         e.Graphics.DrawString(text, Font, Brushes.Black, rc, sf);
                 }
             }
+            sf.Dispose();
         }
     }
 }

@@ -393,7 +393,7 @@ namespace EvnoZo
 			}
 			finally
 			{
-				_evtDisappear.Reset();
+				// _evtDisappear stays set, so that a running Appear stops; the next Appear resets it
 				disappearing = false;
 			}
 
@@ -516,7 +516,7 @@ namespace EvnoZo
 
         private DateTime AdjustWorkingTime(DateTime workTime)
         {
-            DateTime dtStartWork = DateTime.MinValue;
+            DateTime dtStartWork = workTime.Date;
             DateTime dtEndWork = DateTime.MaxValue;
 
             string ssw = GlobalSettings.Instance.StartHourString;

@@ -49,6 +49,16 @@ namespace EvnoZo.Tests
             Form1 form = new Form1();
             try
             {
+                // Hide Screen while the first lesson fades in: no lesson begins, the next one is scheduled
+                ToolStripMenuItem hideShow = TestUtil.Field<ToolStripMenuItem>(form, "toolStripMenuItemHideShowScreen");
+                Timer hideTimer = new Timer { Interval = 50 };
+                hideTimer.Tick += (s, e) => { if (form.Visible) { hideTimer.Stop(); hideShow.PerformClick(); } };
+                hideTimer.Start();
+                TestUtil.WaitFor(() => !hideTimer.Enabled, 10000, "the fade-in");
+                WinFormsUtil.SleepAndDoEvents(1500);
+                CheckNextLessonScheduled(form);
+
+                hideShow.PerformClick();
                 TestUtil.WaitFor(() => form.Visible && TestUtil.Field<TextBox>(form, "txtAns").Visible, 10000, "the lesson to appear");
                 Label lblQuestion = TestUtil.Field<Label>(form, "lblQuestion");
                 TestUtil.AreEqual("1 x 1 = ", lblQuestion.Text, "first exercise");
@@ -59,8 +69,11 @@ namespace EvnoZo.Tests
                 TestUtil.AreEqual("1 x 2 = ", lblQuestion.Text, "a right answer moves on");
                 TestUtil.AreEqual(2u, TestUtil.Field<NumberLine>(form, "numberLineB").Value, "number line of b");
 
+                // no start hour, and the next lesson falls after the end hour: it moves to the next midnight
+                GlobalSettings.Instance.EndHourString = "0:00:01";
                 Type(form, "2");
                 CheckNextLessonScheduled(form);
+                TestUtil.AreEqual(TimeSpan.Zero, TestUtil.Field<DateTime>(form, "_dtAvake").TimeOfDay, "next lesson after the end hour");
 
                 ExerciseStatistics stat = TestUtil.Field<ExerciseManager>(form, "_exsManager").ExerciseStatistics[0];
                 TestUtil.Check(stat.count == 2 && stat.errorCount == 1, "statistics of 1x1");
@@ -210,10 +223,10 @@ namespace EvnoZo.Tests
                     TestUtil.AreEqual(1, driver.MessageBoxes, "a wrong password is reported");
                 }
 
-                NewSession();
+                PasswordManager.Logoff();
                 using (new UiDriver(f => UiDriver.Click(f, "btnCancel")))
                 {
-                    TestUtil.Check(!PasswordManager.Logon(null), "Cancel stops the action");
+                    TestUtil.Check(!PasswordManager.Logon(null), "after Logoff the password is asked again; Cancel stops the action");
                 }
             }
             finally

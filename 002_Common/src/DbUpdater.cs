@@ -95,7 +95,7 @@ namespace GALRINOR.Common.Db
 				handlerMethodName = XmlUtil.GetValue(handlerElem, "MethodName", null);
 
 				XmlElement methodElem = XmlUtil.GetChild(handlerElem, "MethodName");
-				string sIsStatic = methodElem.GetAttribute("IsStatic");
+				string sIsStatic = methodElem != null ? methodElem.GetAttribute("IsStatic") : "";
 				handlerMethodIsStatic = Parameters.IsTrue(sIsStatic);
 
 				if(!string.IsNullOrEmpty(handlerMethodName))
@@ -105,7 +105,7 @@ namespace GALRINOR.Common.Db
 						Assembly assembly = ReflectionUtil.GetAssemblyByName(assemblyName);
 						if (handlerMethodIsStatic)
 						{
-							handlerObjType = Type.GetType(handlerClassName, true, true);
+							handlerObjType = assembly.GetType(handlerClassName, true, true);
 						}
 						else
 						{
@@ -231,8 +231,9 @@ namespace GALRINOR.Common.Db
 				{
 					c = dbLayer.ConnectToDb();
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
+					logger.Error("Failed to connect to the database", e);
 					return false;
 				}
 

@@ -42,8 +42,9 @@ namespace GALRINOR.Common
 						tmpRootElem = null;
 					}
 				}
-				catch(Exception)
+				catch(Exception ex)
 				{
+					log4net.LogManager.GetLogger(typeof(StdAppValEvaluator)).Error("Failed to load " + configFileName, ex);
 				}
 			}
 		}
@@ -70,7 +71,9 @@ namespace GALRINOR.Common
 
 			string value = elem.Value;
 
-			Values.Add(name.ToUpper(), value);
+			// a text directly in the root element has no name
+			if (name != null)
+				Values[name.ToUpper()] = value;
 		}
 	}
 }

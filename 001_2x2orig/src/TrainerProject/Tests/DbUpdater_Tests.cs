@@ -9,6 +9,14 @@ using GALRINOR.Common.Db;
 
 namespace EvnoZo.Tests
 {
+    public static class StaticDataHandler
+    {
+        public static DataTable Parse(string input, ref int filterRowErrorCount)
+        {
+            return new DataTable();
+        }
+    }
+
     /// <summary>
     /// DbUpdater with the example's config, schema and data handler, over an SQLite file (Mono.Data.Sqlite)
     /// </summary>
@@ -60,6 +68,14 @@ namespace EvnoZo.Tests
             DbUpdater noDirs = new DbUpdater();
             noDirs.Initialize(noDirsFile);
             TestUtil.AreEqual(0, noDirs.InputDirectories.Count, "input directories of a config without them");
+
+            // a static handler in the handler assembly, given by its class name
+            string staticFile = Path.Combine(dir, "static.xml");
+            File.WriteAllText(staticFile, config.Replace(exampleExe, typeof(StaticDataHandler).Assembly.Location)
+                .Replace("DbUpdaterExample.PriceFileHandler", typeof(StaticDataHandler).FullName).Replace("IsStatic=\"false\"", "IsStatic=\"true\""));
+            DbUpdater staticHandler = new DbUpdater();
+            staticHandler.Initialize(staticFile);
+            TestUtil.Check(staticHandler.DbQueueProc("empty.txt", ""), "a file handed to the static handler");
 
             DbUpdater updater = new DbUpdater();
             updater.Initialize(configFile);

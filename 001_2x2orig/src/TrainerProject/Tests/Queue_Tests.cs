@@ -107,11 +107,21 @@ namespace EvnoZo.Tests
             TestUtil.AreEqual("c", next, "the file after the vanished one");
         }
 
+        // the input directory is gone: the worker reports the failed scan and goes on
+        void TestRemovedDirectory()
+        {
+            FileDirectoryQueue q = new FileDirectoryQueue("test4", null);
+            q.InputDirectory = Path.Combine(TestUtil.NewTempDir(), "removed");
+            q.SleepTime = 100;
+            TestUtil.Check(q.WaitAndProcess(), "the worker goes on after a failed scan");
+        }
+
         public void Run()
         {
             TestProtectedSingleWorker();
             TestTwoWorkers();
             TestVanishedFile();
+            TestRemovedDirectory();
         }
     }
 

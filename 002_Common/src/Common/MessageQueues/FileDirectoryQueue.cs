@@ -255,10 +255,10 @@ namespace GALRINOR.Common.MessageQueues
 			// Signal all the threads to shutdown 
 			evtShutdown.Set();
 
-			// Wait for all queue threads to exit
+			// Wait for all queue threads to exit; one still running after ShutdownTimeout is aborted
 			foreach(Thread thread in lstThreads)
 			{
-				thread.Join();
+				ThreadUtil.EndThread(thread, evtShutdown, shutdownTimeout);
 			}
 
 			lstThreads.Clear();
@@ -655,6 +655,12 @@ namespace GALRINOR.Common.MessageQueues
 			catch(Exception ex)
 			{
 				// exception while retrieving from file. General error processing
+				if (fileInfo == null)
+				{
+					// no file was picked: the directory scan failed. Scan again after the sleep time
+					logger.Error("Failed to scan input directory " + inputDirectory, ex);
+					return waitForScan(evtAwake, evtShutdown, sleepTime) != 1;
+				}
 				EndRequestProcessing(fileInfo, ex);
 			}
 			finally
@@ -725,6 +731,9 @@ namespace GALRINOR.Common.MessageQueues
 		void IDisposable.Dispose()
 		{
 			this.Shutdown();
+			evtAwake.Close();
+			evtShutdown.Close();
+			muxFileScan.Close();
 		}
 		#endregion
 	}

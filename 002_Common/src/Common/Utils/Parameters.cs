@@ -215,7 +215,7 @@ namespace GALRINOR.Common
 					throw new ParametersInvalidParameterException(m_impl, name, s, ex);
 				}
 			}
-			public long GetLong(String name, int defVal)
+			public long GetLong(String name, long defVal)
 			{
 				String s = GetStrVal(name, false);
 				if (s == null)

@@ -35,6 +35,7 @@ namespace  GALRINOR.Common
 			catch (System.Exception e) 
 			{
 				Debug.WriteLine(e.Message);
+				throw new ConfigurationErrorsException(e.Message, e, section);
 			}				
 			finally
 			{

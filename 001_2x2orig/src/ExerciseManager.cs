@@ -33,12 +33,12 @@ namespace EvnoZo
         public delegate void ExerciseChangedDelegate();
         public delegate void ShouldTakePauseDelegate();
         public delegate void CorrectAnswerDelegate();
-        public delegate void IncorrectAndserDelegate();
+        public delegate void IncorrectAnswerDelegate();
 
         public event ExerciseChangedDelegate OnExerciseChanged;
         public event ShouldTakePauseDelegate OnEndLesson;
         public event CorrectAnswerDelegate OnCorrectAnswer;
-        public event IncorrectAndserDelegate OnIncorrectAnswer;
+        public event IncorrectAnswerDelegate OnIncorrectAnswer;
 
         private IExerciseManagerApp _application;
         private ExerciseSet _exerciseSet;

@@ -38,13 +38,13 @@ namespace EvnoZo
             }
         }
 
-		private System.Windows.Forms.Timer _avakeTimer;
+		private System.Windows.Forms.Timer _awakeTimer;
 		private System.Windows.Forms.Timer _topmostTimer;
 
 		private EventWaitHandle _evtExit = new ManualResetEvent(false);
 		private EventWaitHandle _evtDisappear = new ManualResetEvent(false);
 		private DateTime _dtLastScheduleDone = DateTime.MinValue;
-		private DateTime _dtAvake = DateTime.MinValue;
+		private DateTime _dtAwake = DateTime.MinValue;
 		
 		private ExerciseManager _exsManager;
 		private WaitHandle[] _stopAppearEvents;
@@ -107,8 +107,8 @@ namespace EvnoZo
 
 			lblMessage.Text = "";
 
-			_avakeTimer = new System.Windows.Forms.Timer();
-			_avakeTimer.Tick += new EventHandler(avakeTimer_Tick);
+			_awakeTimer = new System.Windows.Forms.Timer();
+			_awakeTimer.Tick += new EventHandler(awakeTimer_Tick);
 
 			_topmostTimer = new System.Windows.Forms.Timer();
 			_topmostTimer.Interval = 10 * 1000;// 10 seconds
@@ -119,7 +119,7 @@ namespace EvnoZo
 			_exsManager.OnExerciseChanged += new ExerciseManager.ExerciseChangedDelegate(form1_OnExerciseChanged);
 			_exsManager.OnEndLesson += new ExerciseManager.ShouldTakePauseDelegate(form1_ShouldTakePause);
 			_exsManager.OnCorrectAnswer +=new ExerciseManager.CorrectAnswerDelegate(form1_CorrectAnswer);
-			_exsManager.OnIncorrectAnswer +=new ExerciseManager.IncorrectAndserDelegate(form1_IncorrectAnswer);
+			_exsManager.OnIncorrectAnswer +=new ExerciseManager.IncorrectAnswerDelegate(form1_IncorrectAnswer);
 
 			Visible = false;
 			_exsManager.Start();
@@ -258,7 +258,7 @@ namespace EvnoZo
 
 			_evtDisappear.Reset();
 
-			_avakeTimer.Stop();
+			_awakeTimer.Stop();
 
 			LicenseStatus lic = LicenseFileManager.CheckLicense();
 			if (lic != LicenseStatus.Ok)
@@ -330,20 +330,20 @@ namespace EvnoZo
 
 		private void UpdateNotifyIconText()
 		{
-			if (!_dtAvake.Equals(DateTime.MinValue))
+			if (!_dtAwake.Equals(DateTime.MinValue))
 			{
 				string sText = Localization.Translate("NextLessonAt");
-				notifyIcon1.Text = string.Format(sText, _dtAvake.ToString());
+				notifyIcon1.Text = string.Format(sText, _dtAwake.ToString());
 			}
 			else
 				notifyIcon1.Text = null;
 		}
 
-		private void SetAvakeTimer(DateTime dtSchedule)
+		private void SetAwakeTimer(DateTime dtSchedule)
 		{
-			_dtAvake = dtSchedule;
-			_avakeTimer.Interval = (int)_dtAvake.Subtract(DateTime.Now).TotalMilliseconds;
-			_avakeTimer.Start();
+			_dtAwake = dtSchedule;
+			_awakeTimer.Interval = (int)_dtAwake.Subtract(DateTime.Now).TotalMilliseconds;
+			_awakeTimer.Start();
 
 			logger.Info(" Next lesson time scheduled:" + dtSchedule.ToString());
 			UpdateNotifyIconText();
@@ -360,7 +360,7 @@ namespace EvnoZo
 		{
 			_dtLastScheduleDone = DateTime.Now;
 
-			// Calculate the time to avake
+			// Calculate the time to awake
 			DateTime dtWish;
 			if (firstTime)
 			{
@@ -371,7 +371,7 @@ namespace EvnoZo
 				dtWish = DateTime.Now.AddMinutes(Session.Instance.RepeatTimeMin);
 			}	
 		
-			SetAvakeTimer(AdjustWorkingTime(dtWish));
+			SetAwakeTimer(AdjustWorkingTime(dtWish));
 		}
 
 		private void Disappear()
@@ -399,7 +399,7 @@ namespace EvnoZo
 
 		}
 
-		private void avakeTimer_Tick(object sender, EventArgs e)
+		private void awakeTimer_Tick(object sender, EventArgs e)
 		{
 			Appear();
 		}
@@ -446,15 +446,15 @@ namespace EvnoZo
 				DialogResult resopts = fstOptions.ShowDialog();
 				if (resopts == DialogResult.OK)
 				{
-					if (_dtAvake.Equals(DateTime.MinValue))
+					if (_dtAwake.Equals(DateTime.MinValue))
 						ScheduleAppear(false);
 					else
 					{
-						DateTime dtAllowed = AdjustWorkingTime(_dtAvake);
-						if (!dtAllowed.Equals(_dtAvake))
+						DateTime dtAllowed = AdjustWorkingTime(_dtAwake);
+						if (!dtAllowed.Equals(_dtAwake))
 						{
-							_avakeTimer.Stop();
-							SetAvakeTimer(dtAllowed);
+							_awakeTimer.Stop();
+							SetAwakeTimer(dtAllowed);
 						}
 					}
 

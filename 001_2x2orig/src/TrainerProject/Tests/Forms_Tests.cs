@@ -73,7 +73,7 @@ namespace EvnoZo.Tests
                 GlobalSettings.Instance.EndHourString = "0:00:01";
                 Type(form, "2");
                 CheckNextLessonScheduled(form);
-                TestUtil.AreEqual(TimeSpan.Zero, TestUtil.Field<DateTime>(form, "_dtAvake").TimeOfDay, "next lesson after the end hour");
+                TestUtil.AreEqual(TimeSpan.Zero, TestUtil.Field<DateTime>(form, "_dtAwake").TimeOfDay, "next lesson after the end hour");
 
                 ExerciseStatistics stat = TestUtil.Field<ExerciseManager>(form, "_exsManager").ExerciseStatistics[0];
                 TestUtil.Check(stat.count == 2 && stat.errorCount == 1, "statistics of 1x1");

@@ -147,12 +147,6 @@ namespace EvnoZo
 			}
 
 			MultiCulture.Localization.SubscribeContextMenu(trayMenuStrip1);
-			
-			this.fstResults = new FormSingleton(
-				delegate() {
-				return new FrmCurrentResults(_exsManager.ExerciseStatistics);
-				}
-					);
 
 			MultiCulture.Localization.CultureChanged += new Localization.CultureChangedEventHandler(Localization_CultureChanged);
 		}

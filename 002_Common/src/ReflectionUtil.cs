@@ -19,7 +19,7 @@ namespace GALRINOR.Common
 				BindingFlags.Static |
 				BindingFlags.Public |
 				BindingFlags.InvokeMethod,
-				null, valueType, new object[] { (object)valueString });
+				null, valueType, new object[] { valueString });
 			return o;
 		}
 
@@ -55,7 +55,6 @@ namespace GALRINOR.Common
 			PropertyInfo pi = tp.GetProperty(propertyName);
 			if (pi == null)
 				throw new Exception("Property with name [" + propertyName + "] is not found in target object");
-			Type propertyType = pi.PropertyType;
 
 			tp.InvokeMember(propertyName,
 				BindingFlags.NonPublic |
@@ -71,7 +70,6 @@ namespace GALRINOR.Common
 			PropertyInfo pi = tp.GetProperty(propertyName);
 			if (pi == null)
 				throw new Exception("Property with name [" + propertyName + "] is not found in target object");
-			Type propertyType = pi.PropertyType;
 
 			object ret = tp.InvokeMember(
 				propertyName,

@@ -46,7 +46,7 @@ namespace GALRINOR.Common.Db
             else
                 dt = DateTime.Parse(val);
 
-            return Convert.ToDateTime(dt);
+            return dt;
         }
     }
 }

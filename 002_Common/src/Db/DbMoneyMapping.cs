@@ -37,8 +37,7 @@ namespace GALRINOR.Common.Db
                     s += str[i];
             }
 
-            str = s.ToString();
-            str = StrUtil.TrimAndNullIfEmpty(str);
+            str = StrUtil.TrimAndNullIfEmpty(s);
             if (str == null)
                 return null;
 

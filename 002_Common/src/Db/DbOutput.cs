@@ -100,7 +100,7 @@ namespace GALRINOR.Common.Db
 		/// </summary>
 		DbCommand PrepareInsertCommand(DbConnection dbConn, int crawlerId)
 		{
-			DbCommand dbCommand = dbpf.CreateCommand(); ;
+			DbCommand dbCommand = dbpf.CreateCommand();
 			dbCommand.Connection = dbConn;
 			dbCommand.CommandType = System.Data.CommandType.Text;
 

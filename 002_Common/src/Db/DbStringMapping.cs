@@ -21,7 +21,7 @@ namespace GALRINOR.Common.Db
             if (val == null)
                 return null;
 
-            return Convert.ToString(val);
+            return val;
         }
     }
 }

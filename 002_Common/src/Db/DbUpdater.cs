@@ -215,7 +215,7 @@ namespace GALRINOR.Common.Db
 			}
 			else
 			{
-				t = inputHandler((string)loadedString, ref filterRowErrorCount);
+				t = inputHandler(loadedString, ref filterRowErrorCount);
 			}
 			
 			if (t.Rows == null) return true;

@@ -27,7 +27,6 @@ namespace GALRINOR.Common.WinForms
         private string _targetPropertyName;
         public PropertyAnimator(object target, string propertyName, int interval, params object[] values)
         {
-            Type type = target.GetType();
             _targetPropertyName = propertyName;
             _targetObject = target;
             _timer = new Timer();
